@@ -1,0 +1,7 @@
+namespace MediaViewer.Controls.View
+{
+    /// <summary>
+    /// Called with the PhotoClassControl whose items are being scattered.
+    /// </summary>
+    public delegate void PhotoClassScatterCallBack(PhotoClassControl control);
+}
