@@ -54,7 +54,7 @@ namespace MediaViewer
 
         #region XML 序列化与反序列化方法
 
-        private static XmlReaderSettings CreateSafeReaderSettings()
+        internal static XmlReaderSettings CreateSafeReaderSettings()
         {
             XmlReaderSettings settings = new XmlReaderSettings();
             // DTDs are refused and no resolver is set, so the file cannot declare entities or pull

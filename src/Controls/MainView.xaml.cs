@@ -26,6 +26,8 @@ namespace MediaViewer.Controls
         double widgetLayoutHeight = 0;
         #endregion
 
+        internal MainContentView ContentView;
+
         public MainView()
         {
             InitializeComponent();

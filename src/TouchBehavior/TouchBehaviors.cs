@@ -137,4 +137,33 @@ namespace MediaViewer.TouchBehavior {
             }
         }
     }
+    /// <summary>
+    /// VideoControl's multitouch behavior
+    /// A tap plays or stops the video, and the tile can be dragged; touching brings it to front
+    /// </summary>
+    public class VideoTouchBehavior : TouchBehaviorBase {
+        public VideoControl Control { get { return _Control as VideoControl; } }
+        private SingleClickGesture _SingleClickG;
+        private MultiDragScaleRotate _MultiDSR;
+        public VideoTouchBehavior(VideoControl control) : base(control) {
+        }
+
+        public override void ActivateTouch() {
+            SetGestureActivateProperty(_SingleClickG, true);
+            SetGestureActivateProperty(_MultiDSR, true);
+        }
+        public override void DeactivateTouch() {
+            SetGestureActivateProperty(_SingleClickG, false);
+            SetGestureActivateProperty(_MultiDSR, false);
+        }
+        protected override void AddTouchHanders() {
+            _SingleClickG = MultiTouch.EnableGesture(Control, new SingleClickGesture(), new GestureHandler(OnSingleClick), true) as SingleClickGesture;
+            Rect rect = Global.StageRect;
+            rect.Offset(Control.Width / 2, Control.Height / 2);
+            _MultiDSR = MultiTouch.EnableGesture(Control, new MultiDragScaleRotate(true, true, true, true, rect)) as MultiDragScaleRotate;
+        }
+        private void OnSingleClick(object sender, GestureEventArgs e) {
+            Control.PlayOrStopVideo();
+        }
+    }
 }

@@ -6,9 +6,9 @@ using System.Windows.Controls;
 
 namespace MediaViewer.Util
 {
-    public class AnimationUtil
+    public static class AnimationUtil
     {
-        public static void StartDoubleAnimation(IAnimatable animObj, DependencyProperty dp, double from, double to, double duration)
+        public static void StartDoubleAnimation(this IAnimatable animObj, DependencyProperty dp, double from, double to, double duration)
         {
             DoubleAnimation animation = new DoubleAnimation();
             animation.From = from;
@@ -21,7 +21,7 @@ namespace MediaViewer.Util
         /// Sets the property to start, then animates it to middle at second1 and to end at second2.
         /// second1 should not exceed second2.
         /// </summary>
-        public static void StartKeyFrameAnimation(IAnimatable animObj, DependencyProperty dp, double start, double middle, double end, double second1, double second2, double decelerationRatio, double accelerationRatio)
+        public static void StartKeyFrameAnimation(this IAnimatable animObj, DependencyProperty dp, double start, double middle, double end, double second1, double second2, double decelerationRatio, double accelerationRatio)
         {
             // If animObj is not a DependencyObject, start is never applied and the animation
             // begins from the current value.

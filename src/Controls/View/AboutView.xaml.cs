@@ -21,10 +21,17 @@ namespace MediaViewer.Controls.View
         /// </summary>
         BitmapImage theImage = new BitmapImage(new Uri(@"Resources\Images\star.png", UriKind.Relative));
 
+        /// <summary>
+        /// A star is added at full life and loses StarFade of it each tick; it is removed at 0.
+        /// </summary>
+        private const double StarSize = 24;
+        private const double StarFade = 0.04;
+
         #region Constructors...
         public AboutView()
         {
             InitializeComponent();
+            AboutTextBlock.Text = Properties.Settings.Default.ApplicationName + "\n" + Properties.Settings.Default.CompanyName;
 
             animationTimer = new DispatcherTimer();
             animationTimer.Tick += OnAnimationTimer;
@@ -115,12 +122,37 @@ namespace MediaViewer.Controls.View
 
         private void AddShiningStar(Point pt)
         {
+            Image star = new Image();
+            star.Source = theImage;
+            star.Width = StarSize;
+            star.Height = StarSize;
+            star.IsHitTestVisible = false;
+            star.Tag = 1.0;
+            Canvas.SetLeft(star, pt.X - StarSize / 2);
+            Canvas.SetTop(star, pt.Y - StarSize / 2);
+            container.Children.Add(star);
         }
 
 
 
+        /// <summary>
+        /// Each star twinkles at a random brightness under its remaining life, which fades; spent
+        /// stars are removed.
+        /// </summary>
         private void OnAnimationTimer(object sender, EventArgs e)
         {
+            for (int i = container.Children.Count - 1; i >= 0; i--)
+            {
+                Image star = (Image)container.Children[i];
+                double life = (double)star.Tag - StarFade;
+                if (life <= 0)
+                {
+                    container.Children.RemoveAt(i);
+                    continue;
+                }
+                star.Tag = life;
+                star.Opacity = life * (0.5 + DoubleUtil.GetRandomValue(0.5));
+            }
         }
         #endregion
     }

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
-using MediaViewer.Query;
 using MediaViewer.Command;
 using System.Windows.Input;
 using PQMT.Util;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using MediaViewer.App;
-using MediaViewer.Command.Commands;
+using static MediaViewer.Command.Commands;
 using MediaViewer.Controls.View;
 using PQ.Multitouch;
 using PQ.Multitouch.Controls;
