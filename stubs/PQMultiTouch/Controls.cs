@@ -10,13 +10,26 @@ namespace PQ.Multitouch.Controls
 {
     /// <summary>
     /// A Button whose Click fires on a finger tap. Here the mouse is the finger, so the mouse
-    /// press is left to the tap instead of clicking a second time.
+    /// press is left to the tap instead of clicking a second time. The tap is taken while the
+    /// button is loaded.
     /// </summary>
     public class TouchButton : Button
     {
         public TouchButton()
         {
+            Loaded += OnLoaded;
+            Unloaded += OnUnloaded;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            MultiTouch.DisableAllGesture(this);
             MultiTouch.EnableGesture(this, new SingleClickGesture(), new GestureHandler(OnTap));
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            MultiTouch.DisableAllGesture(this);
         }
 
         private void OnTap(object sender, GestureEventArgs e)

@@ -299,7 +299,7 @@ namespace PQ.Multitouch
         {
             int count = Manager.TouchIDs.Count;
             Visual parent = VisualTreeHelper.GetParent(Obj) as Visual;
-            if (count == 0 || parent == null)
+            if (count == 0 || parent == null || PresentationSource.FromVisual(parent) == null)
             {
                 lastCount = 0;
                 return;

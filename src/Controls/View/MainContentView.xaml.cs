@@ -119,6 +119,10 @@ namespace MediaViewer.Controls.View
 
         #endregion
 
+        /// <summary>
+        /// The views that are not shown are hidden rather than collapsed, so they keep their
+        /// layout: MediaListBox and MediaView size their content by their ActualWidth.
+        /// </summary>
         private void ShowView(FrameworkElement view)
         {
             if (IsAboutShown)
@@ -126,7 +130,7 @@ namespace MediaViewer.Controls.View
                 AboutView.Hide();
                 IsAboutShown = false;
             }
-            CurrentView.Visibility = Visibility.Collapsed;
+            CurrentView.Visibility = Visibility.Hidden;
             CurrentView = view;
             view.Visibility = Visibility.Visible;
             // From the media wall and from About the back button leads to the menu.
