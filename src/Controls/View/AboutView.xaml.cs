@@ -22,7 +22,7 @@ namespace MediaViewer.Controls.View
         BitmapImage theImage = new BitmapImage(new Uri(@"Resources\Images\star.png", UriKind.Relative));
 
         /// <summary>
-        /// A star is added at full life and loses StarFade of it each tick; it is removed at 0.
+        /// Each star starts with a life of 1 and loses StarFade of it every tick.
         /// </summary>
         private const double StarSize = 24;
         private const double StarFade = 0.04;
