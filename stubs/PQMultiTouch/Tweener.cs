@@ -59,6 +59,7 @@ namespace PQMT.Animation.Tweener
 
         private static readonly List<Tween> Tweens = new List<Tween>();
         private static readonly Stopwatch Clock = Stopwatch.StartNew();
+        private static bool isRendering;
 
         /// <summary>
         /// Tweens from the current value to to over duration milliseconds.
@@ -85,9 +86,12 @@ namespace PQMT.Animation.Tweener
             tween.Start = Clock.Elapsed.TotalMilliseconds + delay;
             tween.Duration = double.IsNaN(durationTimeSpan) ? duration : durationTimeSpan * 1000;
             tween.OnComplete = onComplete;
-            if (Tweens.Count == 0)
-                CompositionTarget.Rendering += OnRendering;
             Tweens.Add(tween);
+            if (!isRendering)
+            {
+                isRendering = true;
+                CompositionTarget.Rendering += OnRendering;
+            }
         }
 
         private static void OnRendering(object sender, EventArgs e)
@@ -109,7 +113,10 @@ namespace PQMT.Animation.Tweener
                     tween.OnComplete(tween.Target, EventArgs.Empty);
             }
             if (Tweens.Count == 0)
+            {
+                isRendering = false;
                 CompositionTarget.Rendering -= OnRendering;
+            }
         }
     }
 }
