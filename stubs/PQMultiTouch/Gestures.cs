@@ -212,6 +212,7 @@ namespace PQ.Multitouch
     public class DragMoveGesture : EventGesture
     {
         private Point lastPoint;
+        private bool hasLastPoint;
 
         public DragMoveGesture()
             : base(TouchEvent.DragMoveEvent)
@@ -221,14 +222,25 @@ namespace PQ.Multitouch
         public override void TouchDownHandler(TouchEventArgs e)
         {
             lastPoint = new Point(e.X, e.Y);
+            hasLastPoint = true;
         }
 
         public override void TouchMoveHandler(TouchEventArgs e)
         {
             Point point = new Point(e.X, e.Y);
-            if (Manager.TouchIDs.Count == 1)
+            if (Manager.TouchIDs.Count == 1 && hasLastPoint)
                 Obj.RaiseEvent(new DragMoveEventArgs(GestureEvent, point - lastPoint));
             lastPoint = point;
+            hasLastPoint = true;
+        }
+
+        /// <summary>
+        /// The last point may be the lifted finger's: a finger that stays moves from where it is
+        /// next seen.
+        /// </summary>
+        public override void TouchUpHandler(TouchEventArgs e)
+        {
+            hasLastPoint = false;
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the multitouch SDK's touch server and gesture engine. There is no touch server
-// here: the mouse of the program's windows is finger 0. Each button down, move and up is one
-// frame, and a finger held still is reported again every InputDataAlive_TimeThreshold ms.
+// here: the mouse of the program's windows is finger 0, and each touch of a touch screen on them
+// is a finger of its own. Each down, move and up is one frame, and a finger held still is
+// reported again every InputDataAlive_TimeThreshold ms.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,7 +91,10 @@ namespace PQ.Multitouch
         private static readonly Dictionary<int, BlobInfo> Blobs = new Dictionary<int, BlobInfo>();
         private static readonly Dictionary<UIElement, GestureManager> Managers = new Dictionary<UIElement, GestureManager>();
         private static long frameID;
-        private static UIElement lastHit;
+        /// <summary>
+        /// The element each finger was last over.
+        /// </summary>
+        private static readonly Dictionary<int, UIElement> LastHits = new Dictionary<int, UIElement>();
         private static DispatcherTimer aliveTimer;
 
         /// <summary>
@@ -99,14 +103,17 @@ namespace PQ.Multitouch
         internal static event EventHandler FrameProcessed;
 
         /// <summary>
-        /// Starts taking the mouse as finger 0. The stand-in is the touch server, so it never
-        /// calls connectFailed.
+        /// Starts taking the mouse as finger 0 and each touch of a touch screen as a finger of its
+        /// own. The stand-in is the touch server, so it never calls connectFailed.
         /// </summary>
         public static void Init(ZeroParamHandler connectFailed)
         {
             EventManager.RegisterClassHandler(typeof(Window), UIElement.PreviewMouseDownEvent, new MouseButtonEventHandler(OnMouseDown), true);
             EventManager.RegisterClassHandler(typeof(Window), UIElement.PreviewMouseMoveEvent, new MouseEventHandler(OnMouseMove), true);
             EventManager.RegisterClassHandler(typeof(Window), UIElement.PreviewMouseUpEvent, new MouseButtonEventHandler(OnMouseUp), true);
+            EventManager.RegisterClassHandler(typeof(Window), UIElement.TouchDownEvent, new EventHandler<System.Windows.Input.TouchEventArgs>(OnTouchDown), true);
+            EventManager.RegisterClassHandler(typeof(Window), UIElement.TouchMoveEvent, new EventHandler<System.Windows.Input.TouchEventArgs>(OnTouchMove), true);
+            EventManager.RegisterClassHandler(typeof(Window), UIElement.TouchUpEvent, new EventHandler<System.Windows.Input.TouchEventArgs>(OnTouchUp), true);
             aliveTimer = new DispatcherTimer();
             aliveTimer.Interval = TimeSpan.FromMilliseconds(TouchOptions.InputDataAlive_TimeThreshold);
             aliveTimer.Tick += OnAliveTimer;
@@ -183,22 +190,92 @@ namespace PQ.Multitouch
 
         private static void OnMouseDown(object sender, MouseButtonEventArgs e)
         {
-            if (e.ChangedButton != MouseButton.Left)
+            // A mouse event that a touch made was taken as that touch's finger.
+            if (e.ChangedButton != MouseButton.Left || e.StylusDevice != null)
                 return;
             Window window = (Window)sender;
-            BlobInfo blob = GetBlob(MouseFingerID);
-            // An up that happened outside the windows was missed: the finger lifts first.
-            if (blob != null)
-                FingerUp(blob);
+            FingerDown(window, MouseFingerID, e.GetPosition(window), MouseFingerSize, MouseFingerSize);
+        }
 
-            Point position = e.GetPosition(window);
+        private static void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            if (GetBlob(MouseFingerID) == null || e.StylusDevice != null)
+                return;
+            if (e.LeftButton != MouseButtonState.Pressed)
+            {
+                FingerUp(MouseFingerID);
+                return;
+            }
+            Window window = (Window)sender;
+            FingerMove(window, MouseFingerID, e.GetPosition(window));
+        }
+
+        private static void OnMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (e.ChangedButton != MouseButton.Left || e.StylusDevice != null)
+                return;
+            Window window = (Window)sender;
+            FingerUp(window, MouseFingerID, e.GetPosition(window));
+        }
+
+        #endregion
+
+        #region Touch fingers
+
+        private static void OnTouchDown(object sender, System.Windows.Input.TouchEventArgs e)
+        {
+            Window window = (Window)sender;
+            TouchPoint point = e.GetTouchPoint(window);
+            FingerDown(window, TouchFingerID(e), point.Position, TouchFingerSize(point.Size.Width), TouchFingerSize(point.Size.Height));
+        }
+
+        private static void OnTouchMove(object sender, System.Windows.Input.TouchEventArgs e)
+        {
+            Window window = (Window)sender;
+            FingerMove(window, TouchFingerID(e), e.GetTouchPoint(window).Position);
+        }
+
+        private static void OnTouchUp(object sender, System.Windows.Input.TouchEventArgs e)
+        {
+            Window window = (Window)sender;
+            FingerUp(window, TouchFingerID(e), e.GetTouchPoint(window).Position);
+        }
+
+        /// <summary>
+        /// The touch device's id, moved past the mouse finger's, so that no touch takes it.
+        /// </summary>
+        private static int TouchFingerID(System.Windows.Input.TouchEventArgs e)
+        {
+            int id = e.TouchDevice.Id;
+            return id >= MouseFingerID ? id + 1 : id;
+        }
+
+        /// <summary>
+        /// A touch point that reports no contact size gets the mouse finger's.
+        /// </summary>
+        private static int TouchFingerSize(double size)
+        {
+            return size > 0 ? (int)Math.Round(size) : MouseFingerSize;
+        }
+
+        #endregion
+
+        #region Fingers
+
+        private static void FingerDown(Window window, int id, Point position, int width, int height)
+        {
+            // An up that happened outside the windows was missed: the finger lifts first.
+            if (GetBlob(id) != null)
+                FingerUp(id);
+
             UIElement hit = HitTest(window, position);
-            blob = new BlobInfo();
-            blob.Width = blob.Height = MouseFingerSize;
+            BlobInfo blob = new BlobInfo();
+            blob.Width = width;
+            blob.Height = height;
             blob.DownObj = FindDownObj(hit);
             MoveBlob(blob, window.PointToScreen(position));
-            Blobs.Add(MouseFingerID, blob);
-            lastHit = hit;
+            Blobs.Add(id, blob);
+            LastHits[id] = hit;
 
             TouchEventArgs args = new TouchEventArgs(TouchEvent.TouchDownEvent, blob, ++frameID);
             if (hit != null)
@@ -210,38 +287,29 @@ namespace PQ.Multitouch
                 UIElement element = current as UIElement;
                 if (element == null || !Managers.TryGetValue(element, out manager))
                     continue;
-                manager.TouchIDs.Add(MouseFingerID);
+                manager.TouchIDs.Add(id);
                 foreach (BaseGesture gesture in ActiveGestures(manager))
                     gesture.TouchDownHandler(args);
             }
             EndFrame();
         }
 
-        private static void OnMouseMove(object sender, MouseEventArgs e)
+        private static void FingerMove(Window window, int id, Point position)
         {
-            BlobInfo blob = GetBlob(MouseFingerID);
-            if (blob == null)
-                return;
-            if (e.LeftButton != MouseButtonState.Pressed)
-            {
-                FingerUp(blob);
-                return;
-            }
-            Window window = (Window)sender;
-            Point position = e.GetPosition(window);
+            BlobInfo blob = GetBlob(id);
             Point screen = window.PointToScreen(position);
-            if (screen == blob.Center)
+            if (blob == null || screen == blob.Center)
                 return;
 
             MoveBlob(blob, screen);
             UIElement hit = HitTest(window, position);
             TouchEventArgs args = new TouchEventArgs(TouchEvent.TouchMoveEvent, blob, ++frameID);
-            if (hit != null && hit != lastHit)
+            if (hit != null && hit != LastHits[id])
                 hit.RaiseEvent(new TouchEventArgs(TouchEvent.TouchEnterEvent, blob, frameID));
-            lastHit = hit;
+            LastHits[id] = hit;
             if (hit != null)
                 hit.RaiseEvent(args);
-            foreach (GestureManager manager in ManagersOf(MouseFingerID))
+            foreach (GestureManager manager in ManagersOf(id))
             {
                 foreach (BaseGesture gesture in ActiveGestures(manager))
                     gesture.TouchMoveHandler(args);
@@ -249,36 +317,38 @@ namespace PQ.Multitouch
             EndFrame();
         }
 
-        private static void OnMouseUp(object sender, MouseButtonEventArgs e)
+        /// <summary>
+        /// The finger moves to where it lifted, then lifts.
+        /// </summary>
+        private static void FingerUp(Window window, int id, Point position)
         {
-            BlobInfo blob = GetBlob(MouseFingerID);
-            if (e.ChangedButton != MouseButton.Left || blob == null)
+            BlobInfo blob = GetBlob(id);
+            if (blob == null)
                 return;
-            Window window = (Window)sender;
-            MoveBlob(blob, window.PointToScreen(e.GetPosition(window)));
-            FingerUp(blob);
+            MoveBlob(blob, window.PointToScreen(position));
+            FingerUp(id);
         }
 
         /// <summary>
         /// The gestures see the finger in TouchIDs while they handle its up; a durative gesture
         /// ends when the last finger of its element lifts.
         /// </summary>
-        private static void FingerUp(BlobInfo blob)
+        private static void FingerUp(int id)
         {
-            TouchEventArgs args = new TouchEventArgs(null, blob, ++frameID);
-            foreach (GestureManager manager in ManagersOf(MouseFingerID))
+            TouchEventArgs args = new TouchEventArgs(null, GetBlob(id), ++frameID);
+            foreach (GestureManager manager in ManagersOf(id))
             {
                 foreach (BaseGesture gesture in ActiveGestures(manager))
                     gesture.TouchUpHandler(args);
-                manager.TouchIDs.Remove(MouseFingerID);
+                manager.TouchIDs.Remove(id);
                 if (manager.TouchIDs.Count == 0)
                 {
                     foreach (DurativeGesture gesture in manager.Gestures.OfType<DurativeGesture>().ToArray())
                         gesture.EndGesture();
                 }
             }
-            Blobs.Remove(MouseFingerID);
-            lastHit = null;
+            Blobs.Remove(id);
+            LastHits.Remove(id);
             EndFrame();
         }
 
