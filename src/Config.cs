@@ -100,7 +100,7 @@ namespace MediaViewer {
             if (!list.Contains(path)) {
                 // A maxCount of zero still leaves one path, because the removal happens before the
                 // add.
-                if (list.Count >= maxCount) {
+                if (list.Count >= maxCount && list.Count > 0) {
                     list.RemoveAt(0);
                 }
                 list.Add(path);

@@ -31,11 +31,12 @@ namespace MediaViewer.Controls
         #region Private Evnet...
 
         /// <summary>
-        /// The OK button only hides the box; it does not raise OkButtonClickEvent.
+        /// The OK button hides the box and raises OkButtonClickEvent.
         /// </summary>
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             Visibility = Visibility.Collapsed;
+            RaiseEvent(new RoutedEventArgs(OkButtonClickEvent));
         }
         #endregion
 

@@ -323,7 +323,7 @@ namespace MediaViewer.Gestures
                 double rotateAngle = Math.Atan2((pt1.Y - pt0.Y), (pt1.X - pt0.X));
                 angle = rotateAngle - this._startAngle;
 
-                if (Math.Abs(angle - this.currRotateAngle) < rotateIntervalAngle && AreClose(ratio, 1))
+                if (Math.Abs(this._startMatrixAngle + angle - this.currRotateAngle) < rotateIntervalAngle && AreClose(ratio, 1))
                     return;
 
                 this._rotateCenter = new Point((pt0.X + pt1.X) / 2, (pt0.Y + pt1.Y) / 2);

@@ -59,10 +59,10 @@ namespace MediaViewer.Gestures
             for (int i = 0; i < Manager.TouchIDs.Count; i++)
             {
                 BlobInfo info = Manager.GetBlobInfo(Manager.TouchIDs[i]);
-                int halfW = info.Width / 2;
-                int halfH = info.Height / 2;
                 if (info != null)
                 {
+                    int halfW = info.Width / 2;
+                    int halfH = info.Height / 2;
                     if (minX > info.X - halfW) minX = info.X - halfW;
                     if (minY > info.Y - halfH) minY = info.Y - halfH;
                     if (maxX < info.X + halfW) maxX = info.X + halfW;

@@ -49,6 +49,8 @@ namespace MediaViewer.Util
         public static void StartKeyFrameAnimation(IAnimatable animObj, DependencyProperty dp, double start, double end,
             double[] middleList, double startsecond, double endsecond, double[] middleSecondList, double decelerationRatio, double accelerationRatio)
         {
+            if (animObj is DependencyObject)
+                (animObj as DependencyObject).SetValue(dp, start);
             DoubleAnimationUsingKeyFrames animation = new DoubleAnimationUsingKeyFrames();
             animation.Duration = TimeSpan.FromSeconds(endsecond);
             // BeginTime delays the start by startsecond, and Duration counts from that start. For

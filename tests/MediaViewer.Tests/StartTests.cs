@@ -103,6 +103,17 @@ namespace MediaViewer.Tests
             Assert.Contains(".JPG", config.PhotoFormatSupported);
             Assert.Contains(".MP4", config.VideoFormatSupported);
         }
+
+        [Fact]
+        public void ListEmptiedByALimitOfZeroStillTakesANewPath()
+        {
+            Config config = Initialize(null);
+            config.NumberOfRecentFiles = 0;
+
+            config.AddRecentDirectoryPath("Photos");
+
+            Assert.Equal(new[] { "Photos" }, config.RecentDirectoryPaths);
+        }
     }
 
     /// <summary>

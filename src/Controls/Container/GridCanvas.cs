@@ -46,9 +46,9 @@ namespace MediaViewer.Controls.Container
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             this.Loaded -= new RoutedEventHandler(this.OnLoaded);
-            // Integer division: 7 children in 2 rows gives 3 columns. RowCount must not be 0, and
-            // it should be set before Loaded.
-            this.colCount = this.Children.Count / this.rowCount;
+            // Rounded up: 7 children in 2 rows gives 4 columns. RowCount must not be 0, and it
+            // should be set before Loaded.
+            this.colCount = (this.Children.Count + this.rowCount - 1) / this.rowCount;
             // Lays out once on load, then on every size change. The handler is detached, so this
             // happens only on the first load.
             this.OnSizeChanged((object)null, (SizeChangedEventArgs)null);

@@ -50,7 +50,12 @@ namespace MediaViewer.Controls.Media
                     {
                         _Model.ImageDisobj = this;
                         _Model.PropertyChanged += _Model_PropertyChanged;
-                        ShowThumbnail();
+                        // A thumbnail already loaded is taken as if it had just loaded, so the
+                        // size and OnThumbnailLoaded follow it too.
+                        if (_Model.IsThumbnailLoaded)
+                            _Model_PropertyChanged(_Model, new System.ComponentModel.PropertyChangedEventArgs("IsThumbnailLoaded"));
+                        else
+                            ShowThumbnail();
                     }
                     else
                     {

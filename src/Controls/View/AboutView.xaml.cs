@@ -67,9 +67,9 @@ namespace MediaViewer.Controls.View
             originalPosition = new Point((double)animText.GetValue(Canvas.LeftProperty),
                                           (double)animText.GetValue(Canvas.TopProperty));
 
-            // PointToScreen gives screen coordinates; these are used as Canvas offsets, so both
-            // match only when the animated text's canvas sits at the screen origin.
-            newPosition = container.PointToScreen(new Point(0.0, 0.0));
+            // The container's origin in the coordinates of root, the canvas that holds the
+            // animated text, so it can be used as Canvas offsets.
+            newPosition = container.TranslatePoint(new Point(0.0, 0.0), root);
             newPosition.X += (container.ActualWidth - animText.ActualWidth) / 2;
             newPosition.Y += 20;
 

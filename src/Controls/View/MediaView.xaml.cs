@@ -99,8 +99,8 @@ namespace MediaViewer.Controls.View
                     PhotoControl thumbnail = new PhotoControl();
                     thumbnail.Opacity = 0;
 
-                    thumbnail.Model = _Model.CurrentMediaGallery.Photos[i];
                     thumbnail.OnThumbnailLoaded +=OnPhotoControlThumbnailLoaded;
+                    thumbnail.Model = _Model.CurrentMediaGallery.Photos[i];
                     thumbnail.Width = ItemWidth;
                     thumbnail.Height = ItemHeight;
                     ThumbSpriteList.Add(thumbnail);

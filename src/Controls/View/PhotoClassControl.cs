@@ -200,10 +200,10 @@ namespace MediaViewer.Controls.View
                     // For a width of 800 this gives a centre between 100 and 700.
                     double centerX = DoubleUtil.GetRandomValue(Width * 3 / 4) + Width / 8;
                     double centerY = DoubleUtil.GetRandomValue(Height * 3 / 4) + Height / 8;
-                    // The step is current minus target, and OnRendering adds it, so each frame
-                    // moves a child away from its random target rather than towards it.
-                    double xRange = ((double)Children[i].GetValue(Canvas.LeftProperty) - centerX) / scatterTotalFrame;
-                    double yRange = ((double)Children[i].GetValue(Canvas.TopProperty) - centerY) / scatterTotalFrame;
+                    // The step is target minus current, and OnRendering adds it, so each frame
+                    // moves a child towards its random target.
+                    double xRange = (centerX - (double)Children[i].GetValue(Canvas.LeftProperty)) / scatterTotalFrame;
+                    double yRange = (centerY - (double)Children[i].GetValue(Canvas.TopProperty)) / scatterTotalFrame;
 
                     scatterPositionList.Add(new Point(xRange, yRange));
                 }
